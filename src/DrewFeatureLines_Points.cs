@@ -1,4 +1,3 @@
-using ARM.PANX;
 using UnityEngine;
 
 /// <summary>

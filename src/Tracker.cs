@@ -6,6 +6,11 @@ public class Tracker : MonoBehaviour
 {
     public JarUnzipper Unzipper;
 
+    public static class TrackerStatuses
+    {
+        public const int TRACKING = 1;
+    }
+
 	public const int MaxVertices = 256;
 	public const int MaxTriangles = 256;
 	
