@@ -144,7 +144,7 @@ static class Scenes
         GameObject show = Obj("Show");
         var scene = Add<ShowScene>(show);
         var events = Add<LabelEvent>(show);
-        Add<AudioSource>(show).clip = new AudioClip { name = "show", length = 8f };
+        Add<AudioSource>(show).clip = new AudioClip { name = "show" };
         scene.Cam = Add<Camera>(Obj("Camera", show));
         scene.Cam.tag = "MainCamera";
         scene.Eye_0 = Obj("Eye_0", show);
@@ -182,7 +182,7 @@ static class Scenes
         Add<Animator>(cat);
         Add<AudioSource>(cat);
         play._buttons = catButtons;
-        play.Sounds = buttons.Concat(animations).Select(n => new AudioClip { name = n, length = 3f }).ToArray();
+        play.Sounds = buttons.Concat(animations).Select(n => new AudioClip { name = n }).ToArray();
         play.Effect = buttons.Concat(animations).Select(n => Obj(n, cat, false)).ToArray();
         play.UpUI = Add<TweenPosition>(upUI);
         play.Play_Reverse = Add<UpUIAnimation>(upUI);

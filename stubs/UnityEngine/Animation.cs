@@ -46,10 +46,7 @@ namespace UnityEngine
         public void AddEvent(AnimationEvent evt) => events.Add(evt);
     }
 
-    public class AudioClip : Object
-    {
-        public float length;
-    }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {

@@ -24,7 +24,6 @@ namespace UnityEngine
         public override string ToString() => name;
 
         public static Object Instantiate(Object original) => original is GameObject go ? go.Clone(null, true) : original;
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 
         public static void Destroy(Object obj) => DestroyImmediate(obj);
         public static void DestroyImmediate(Object obj)
@@ -172,7 +171,6 @@ namespace UnityEngine
             value?.children.Add(this);
         }
 
-        public int childCount => children.Count;
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
         public Vector3 position
@@ -187,8 +185,6 @@ namespace UnityEngine
             set => localRotation = parentTransform == null ? value : Quaternion.Inverse(parentTransform.rotation) * value;
         }
 
-        public Vector3 forward => rotation * Vector3.forward;
-
         public Vector3 TransformPoint(Vector3 p) => position + rotation * Vector3.Scale(localScale, p);
         public Vector3 InverseTransformPoint(Vector3 p)
         {
@@ -200,7 +196,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled = true;
-        public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour

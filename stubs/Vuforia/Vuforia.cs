@@ -8,11 +8,8 @@ namespace Vuforia
         public enum FocusMode { FOCUS_MODE_NORMAL, FOCUS_MODE_CONTINUOUSAUTO }
 
         public static CameraDevice Instance { get; } = new CameraDevice();
-        public FocusMode Mode { get; private set; }
-
         public bool SetFocusMode(FocusMode mode)
         {
-            Mode = mode;
             Host.Out.WriteLine("vuforia: focus " + mode);
             return true;
         }
@@ -20,13 +17,8 @@ namespace Vuforia
 
     public static class SurfaceUtilities
     {
-        public static int Width { get; private set; }
-        public static int Height { get; private set; }
-
         public static void OnSurfaceChanged(int screenWidth, int screenHeight)
         {
-            Width = screenWidth;
-            Height = screenHeight;
             Host.Out.WriteLine("vuforia: surface " + screenWidth + "x" + screenHeight);
         }
     }
