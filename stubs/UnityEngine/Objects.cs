@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -95,12 +94,7 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, object value = null)
         {
-            foreach (var c in components.ToArray())
-            {
-                MethodInfo m = c.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (m == null) continue;
-                Host.Call(() => m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value }));
-            }
+            foreach (var c in components.ToArray()) Host.Message(c, methodName, value);
         }
 
         internal void Destroy()
@@ -215,11 +209,11 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> routines = new Stack<IEnumerator>();
+        internal readonly IEnumerator routine;
         internal object waitingFor;
         internal float resumeAt;
         internal int yieldFrame;
         internal bool done;
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; routines.Push(routine); }
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; }
     }
 }
