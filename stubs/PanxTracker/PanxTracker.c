@@ -1,7 +1,8 @@
 /* Stand-in for the native face tracker plugin (libPanxTrackerUnityPlugin.so) that Tracker calls.
  * No camera image is analysed: the face "in front of the camera" is read from a face file that the
  * player names with _setFace. Tracking runs from _trackFromImage until _stopTracker, and only once
- * _initTracker has opened its configuration file. Face file lines:
+ * _initTracker has opened its configuration file; like a real tracker, a run finds the face only in the
+ * frames it is given, from the second _writeFrame since its _trackFromImage on. Face file lines:
  *   pose tx ty tz rx ry rz | focus f | G.I x y X Y Z Xr Yr Zr      (# starts a comment) */
 #include <stdio.h>
 #include <stdlib.h>
@@ -10,7 +11,7 @@
 typedef struct { int group, index; float p2[2], p3[3], rel[3]; } FeaturePoint;
 
 static FeaturePoint points[512];
-static int pointCount, hasFace, configured, tracking, frames, boundTexture, imageWidth, imageHeight;
+static int pointCount, hasFace, configured, tracking, frames, framesGiven, boundTexture, imageWidth, imageHeight;
 static float pose[6], faceFocus, configFocus;
 
 int _setFace(const char *path)
@@ -50,17 +51,18 @@ void _initTracker(const char *configuration, int width, int height)
 void _trackFromImage(int width, int height, int orientation, int flip)
 {
     tracking = configured;
+    framesGiven = 0;
     imageWidth = width;
     imageHeight = height;
 }
 
 void _stopTracker(void) { tracking = 0; }
 
-void _writeFrame(const void *pixelData) { if (tracking) frames++; }
+void _writeFrame(const void *pixelData) { if (tracking) { frames++; framesGiven++; } }
 
 void _bindTexture(int texID) { boundTexture = texID; }
 
-static int tracked(void) { return tracking && hasFace; }
+static int tracked(void) { return tracking && hasFace && framesGiven >= 2; }
 
 const char *_getTrackingResults(void)
 {
