@@ -171,8 +171,8 @@ static class Scenes
         GameObject container = Obj("Container", ui);
         UIButton[] catButtons = buttons.Select(b => Widget<UIButton>(b, container)).ToArray();
         GameObject upUI = Obj("UpUI", ui);
-        Widget<UIButton>("LoadTry", upUI);
-        Widget<UIButton>("LoadScene", upUI);
+        GameObject loadTry = Widget<UIButton>("LoadTry", upUI).gameObject;
+        GameObject loadScene = Widget<UIButton>("LoadScene", upUI).gameObject;
 
         GameObject target = Obj("UserDefinedTarget");
         var handler = Add<UserDefinedTargetEventHandler>(target);
@@ -188,6 +188,8 @@ static class Scenes
         play.Play_Reverse = Add<UpUIAnimation>(upUI);
         play.Container = container;
         play.ARCamera = arCamera;
+        UIEventListener.Get(loadTry).onClick = go => play.LoadTry();
+        UIEventListener.Get(loadScene).onClick = go => play.LoadScene();
         var body = Add<MeshRenderer>(Obj("CatBody", cat));
         body.enabled = false;
         body.material = Mat("Cat", "Standard");

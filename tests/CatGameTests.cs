@@ -89,12 +89,12 @@ public class CatGameTests
     [Fact]
     public void CatSceneFocusesEveryFiveSecondsAndLeavesForMainOrShow()
     {
-        string output = Run("load Demo01\nwait 10.2\nsend Cat LoadTry\nwait 4\ndump");
+        string output = Run("load Demo01\nwait 10.2\nclick LoadTry\nwait 4\ndump");
 
         Assert.Equal(3, Count(output, "vuforia: focus FOCUS_MODE_CONTINUOUSAUTO"));
         Assert.StartsWith("scene Main", Dumps(output)[0]);
         Assert.Equal("GoMainScene()", Activity(output).Last());
 
-        Assert.StartsWith("scene show", Dumps(Run("load Demo01\nwait 0.1\nsend Cat LoadScene\nwait 0.1\ndump"))[0]);
+        Assert.StartsWith("scene show", Dumps(Run("load Demo01\nwait 0.1\nclick LoadScene\nwait 0.1\ndump"))[0]);
     }
 }
