@@ -158,6 +158,7 @@ public class LoadScene : MonoBehaviour {
 				StartIsPercentage();
 				yield return new WaitForEndOfFrame();
 			}
+			yield return null;
 		}
 		toProgress = 100;
 		while (disPlayProgress < toProgress)
