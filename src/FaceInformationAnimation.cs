@@ -89,27 +89,27 @@ public class FaceInformationAnimation : MonoBehaviour {
 								taeg.fillAmount = runEvent(taeg.fillAmount, 0.25f);
 							}
 						}
-						// Only the last line is checked, so the eye stage waits for the final
-						// entry in runLineArray to fill.
-						if(runLineArray[runLineArray.Length - 1].gameObject.GetComponent<UISprite>().fillAmount >= 1){
-							if(EyeContainer.GetComponent<UIWidget>().alpha < 1){
-								EyeContainer.GetComponent<UIWidget>().alpha = runEvent(EyeContainer.GetComponent<UIWidget>().alpha, 0.12f);
-							}else{
-								RightEye.color = new Color(1,1,1,runEvent(RightEye.color.a, 0.32f));
-								LeftEye.color = new Color(1,1,1,runEvent(LeftEye.color.a, 0.32f));
-							}
-							if(RightEye.color.a >= 1){
-								if(LeftEye.color.a >= 1){
-									if(E_Sprite01.color.a < 1){
-										E_Sprite01.color = new Color(1,1,1,runEvent(E_Sprite01.color.a,0.1f));
-									}else if(E_Sprite02.fillAmount < 1){
-										E_Sprite02.fillAmount = runEvent(E_Sprite02.fillAmount,0.1f); 
-									}else{
-										E_Info.gameObject.SetActive(true);
-										// After a 0.42 s delay, EyeFinish sets isHidePoint and
-										// starts the glasses stage.
-										StartCoroutine(WaitTimeEyeFinish());
-									}
+					}
+					// Only the last line is checked, so the eye stage waits for the final
+					// entry in runLineArray to fill.
+					if(runLineArray[runLineArray.Length - 1].gameObject.GetComponent<UISprite>().fillAmount >= 1){
+						if(EyeContainer.GetComponent<UIWidget>().alpha < 1){
+							EyeContainer.GetComponent<UIWidget>().alpha = runEvent(EyeContainer.GetComponent<UIWidget>().alpha, 0.12f);
+						}else{
+							RightEye.color = new Color(1,1,1,runEvent(RightEye.color.a, 0.32f));
+							LeftEye.color = new Color(1,1,1,runEvent(LeftEye.color.a, 0.32f));
+						}
+						if(RightEye.color.a >= 1){
+							if(LeftEye.color.a >= 1){
+								if(E_Sprite01.color.a < 1){
+									E_Sprite01.color = new Color(1,1,1,runEvent(E_Sprite01.color.a,0.1f));
+								}else if(E_Sprite02.fillAmount < 1){
+									E_Sprite02.fillAmount = runEvent(E_Sprite02.fillAmount,0.1f); 
+								}else{
+									E_Info.gameObject.SetActive(true);
+									// After a 0.42 s delay, EyeFinish sets isHidePoint and
+									// starts the glasses stage.
+									StartCoroutine(WaitTimeEyeFinish());
 								}
 							}
 						}

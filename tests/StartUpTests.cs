@@ -9,7 +9,7 @@ public class StartUpTests
     [Fact]
     public void StartUpAnimatesTheAnalysisThenOpensMain()
     {
-        string output = Run("wait 0.5\ndump\nwait 1\ndump\nwait 2.5\ndump");
+        string output = Run("wait 0.3\ndump\nwait 1.7\ndump\nwait 2\ndump");
         string[] dumps = Dumps(output);
 
         Assert.Equal("isScanQR()", Activity(output)[0]);
@@ -17,6 +17,8 @@ public class StartUpTests
         Assert.Contains("CatBody sprite body0", dumps[0]);
         Assert.Contains("Dot1", dumps[0]);
         Assert.Contains("PointContainer alpha=1", dumps[0]);
+        // The eyes fade in by one step a frame, however many lines there are.
+        Assert.Contains("EyeContainer alpha=0.36", dumps[0]);
         Assert.Contains("G_Sprite01", dumps[1]);
         Assert.StartsWith("scene Main", dumps[2]);
     }
