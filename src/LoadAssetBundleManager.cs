@@ -2,6 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using LitJson;
 
 public class LoadAssetBundleManager : MonoBehaviour
@@ -499,10 +500,10 @@ public class LoadAssetBundleManager : MonoBehaviour
 	                            string theColor_B=theColor[2];
 	                            string theColor_A=theColor[3];
 
-	                            float R=float.Parse(theColor_R.Split(new[]{'('})[1].Trim());
-	                            float G=float.Parse(theColor_G.Trim());
-	                            float B=float.Parse(theColor_B.Trim());
-	                            float A=float.Parse(theColor_A.Remove(theColor_A.Length-1).Trim());
+	                            float R=float.Parse(theColor_R.Split(new[]{'('})[1].Trim(), CultureInfo.InvariantCulture);
+	                            float G=float.Parse(theColor_G.Trim(), CultureInfo.InvariantCulture);
+	                            float B=float.Parse(theColor_B.Trim(), CultureInfo.InvariantCulture);
+	                            float A=float.Parse(theColor_A.Remove(theColor_A.Length-1).Trim(), CultureInfo.InvariantCulture);
 	                            material.SetColor("_Color",new Color(R,G,B,A));
 	                            material.EnableKeyword("_COLOR");
 	                            
@@ -550,10 +551,10 @@ public class LoadAssetBundleManager : MonoBehaviour
 	                                    string theSpecColor_B=theSpecColor[2];
 	                                    string theSpecColor_A=theSpecColor[3];
 
-	                                    float SpecColorR=float.Parse(theSpecColor_R.Split(new[]{'('})[1].Trim());
-	                                    float SpecColorG=float.Parse(theSpecColor_G.Trim());
-	                                    float SpecColorB=float.Parse(theSpecColor_B.Trim());
-	                                    float SpecColorA=float.Parse(theSpecColor_A.Remove(theSpecColor_A.Length-1).Trim());
+	                                    float SpecColorR=float.Parse(theSpecColor_R.Split(new[]{'('})[1].Trim(), CultureInfo.InvariantCulture);
+	                                    float SpecColorG=float.Parse(theSpecColor_G.Trim(), CultureInfo.InvariantCulture);
+	                                    float SpecColorB=float.Parse(theSpecColor_B.Trim(), CultureInfo.InvariantCulture);
+	                                    float SpecColorA=float.Parse(theSpecColor_A.Remove(theSpecColor_A.Length-1).Trim(), CultureInfo.InvariantCulture);
 	                                    material.SetColor("_SpecColor",new Color(SpecColorR,SpecColorG,SpecColorB,SpecColorA));
 
 	                                    material.SetFloat("_Glossiness",(float)materialItemValue.GetGlossiness);
@@ -624,10 +625,10 @@ public class LoadAssetBundleManager : MonoBehaviour
 	                            string theEmissionColor_B=theEmissionColor[2];
 	                            string theEmissionColor_A=theEmissionColor[3];
 
-	                            float EmissionColorR=float.Parse(theEmissionColor_R.Split(new[]{'('})[1].Trim());
-	                            float EmissionColorG=float.Parse(theEmissionColor_G.Trim());
-	                            float EmissionColorB=float.Parse(theEmissionColor_B.Trim());
-	                            float EmissionColorA=float.Parse(theEmissionColor_A.Remove(theEmissionColor_A.Length-1).Trim());
+	                            float EmissionColorR=float.Parse(theEmissionColor_R.Split(new[]{'('})[1].Trim(), CultureInfo.InvariantCulture);
+	                            float EmissionColorG=float.Parse(theEmissionColor_G.Trim(), CultureInfo.InvariantCulture);
+	                            float EmissionColorB=float.Parse(theEmissionColor_B.Trim(), CultureInfo.InvariantCulture);
+	                            float EmissionColorA=float.Parse(theEmissionColor_A.Remove(theEmissionColor_A.Length-1).Trim(), CultureInfo.InvariantCulture);
 	                            material.SetColor("_EmissionColor",new Color(EmissionColorR,EmissionColorG,EmissionColorB,EmissionColorA));
 
 	                            if(materialItemValue.GetDetailMask!="null")
