@@ -125,6 +125,7 @@ public class TakingPictureManager : MonoBehaviour {
         }
         tex.Compress(false);
         tex.Apply();              
+        Destroy(tex);
         NGUIToolsObject.SetActive(true);
 
         if (!isHideNGUI)  {
