@@ -455,6 +455,7 @@ public class playanimations:MonoBehaviour
             if (bundle.error != null)
             {
                 Debug.Log("加载场景有错");
+                yield break;
             }
             if (bundle.isDone)
             {

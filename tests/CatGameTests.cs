@@ -95,6 +95,8 @@ public class CatGameTests
         Assert.StartsWith("scene Main", Dumps(output)[0]);
         Assert.Equal("GoMainScene()", Activity(output).Last());
 
+        string failed = Run("load Demo01\nwait 0.1\nclick LoadScene\nwait 0.1\ndump", Directory.CreateTempSubdirectory().FullName);
+        Assert.StartsWith("scene Demo01", Dumps(failed)[0]);
         Assert.StartsWith("scene show", Dumps(Run("load Demo01\nwait 0.1\nclick LoadScene\nwait 0.1\ndump"))[0]);
     }
 }
