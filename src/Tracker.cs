@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Runtime.InteropServices;
 using UnityEngine;
 
@@ -87,7 +88,7 @@ public class Tracker : MonoBehaviour
         Unzipper.Unzip();
     }
     // Use this for initialization
-	void Start ()
+	IEnumerator Start ()
     {
         _loadVisageVision();
         Screen.sleepTimeout = -1;
@@ -111,6 +112,8 @@ public class Tracker : MonoBehaviour
         }
         camTex = new WebCamTexture(device.name, ImageWidth, ImageHeight, 300);
         camTex.Play ();
+        // Until its first frame the camera reports a placeholder size, so the size is read after it.
+        while (!camTex.didUpdateThisFrame) yield return null;
 		
 		ImageWidth = camTex.height;
 		ImageHeight = camTex.width;
@@ -251,6 +254,8 @@ StopTracker();
 	// Update is called once per frame
 	void Update ()
 	{
+        // Start sets the tracker up once the camera's first frame has come.
+        if (!trackingStarted) return;
         if (camTex.didUpdateThisFrame)
 		{
 			if (trackingStarted)

@@ -205,8 +205,12 @@ namespace UnityEngine
         public static WebCamDevice[] devices => new[] { new WebCamDevice { name = "Front Camera", isFrontFacing = true } };
         public bool isPlaying { get; private set; }
         public int videoRotationAngle => 0;
-        /// <summary>A new (blank) frame arrives every frame while the camera plays.</summary>
-        public bool didUpdateThisFrame => isPlaying;
+        int playFrame, firstFrame = int.MaxValue;
+        /// <summary>A new (blank) frame arrives every frame while the camera plays, from the frame after Play on.</summary>
+        public bool didUpdateThisFrame => isPlaying && Time.frameCount > playFrame;
+        /// <summary>Like a real camera, 16 x 16 until its first frame has arrived.</summary>
+        public override int width => Time.frameCount >= firstFrame ? base.width : 16;
+        public override int height => Time.frameCount >= firstFrame ? base.height : 16;
 
         public WebCamTexture(string deviceName, int requestedWidth, int requestedHeight, int requestedFPS)
         {
@@ -215,7 +219,12 @@ namespace UnityEngine
             height = requestedHeight;
         }
 
-        public void Play() => isPlaying = true;
+        public void Play()
+        {
+            isPlaying = true;
+            playFrame = Time.frameCount;
+            firstFrame = Math.Min(firstFrame, playFrame + 1);
+        }
         public void Stop() => isPlaying = false;
         public Color32[] GetPixels32(Color32[] colors)
         {
