@@ -133,7 +133,7 @@ public class Tracker : MonoBehaviour
         {
             flip = 1;
         }
-        _trackFromImage(camTex.width, camTex.height, orientation, 0);
+        _trackFromImage(camTex.width, camTex.height, orientation, flip);
 
 		
 		camData = new Color32[camTex.width * camTex.height];
@@ -188,7 +188,7 @@ public class Tracker : MonoBehaviour
 	        {
 	            flip = 1;
 	        }
-	        _trackFromImage(camTex.width, camTex.height, orientation, 0);
+	        _trackFromImage(camTex.width, camTex.height, orientation, flip);
 			camData = new Color32[camTex.width * camTex.height];
 			trackingStarted = true;
 	        clicked = true;
