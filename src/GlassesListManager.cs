@@ -261,19 +261,19 @@ public class GlassesListManager : MonoBehaviour {
                     }
                 }
 
-                if (isSwitchForTrue) {
-
-                    // Otherwise the original frame in the upper half is kept.
-                    UnityAndroidManager._instance.ClickGCGoTryPage(OriginalTry.name, O_versionID, OriginalTryMaterialName);
-                }
-                else
-                {
-
-                    UnityAndroidManager._instance.ClickMCGoTryPage(OriginalTryMaterialName);
-                }
-
                 if (OriginalTry != null)
                 {
+
+                    if (isSwitchForTrue) {
+
+                        // Otherwise the original frame in the upper half is kept.
+                        UnityAndroidManager._instance.ClickGCGoTryPage(OriginalTry.name, O_versionID, OriginalTryMaterialName);
+                    }
+                    else
+                    {
+
+                        UnityAndroidManager._instance.ClickMCGoTryPage(OriginalTryMaterialName);
+                    }
 
                     HideSplitScreenUI();
 
