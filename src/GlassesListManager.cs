@@ -397,6 +397,7 @@ public class GlassesListManager : MonoBehaviour {
             {
                 A_UICount = 1;
                 A_UICurrentInt = 1;
+                switchID_A = 0;
                 A_Label.text = "1/1";
 
                 A_UICount = OriginalTry.GetComponent<GlassesJsonManager>().materialNameArray.Length;
@@ -410,6 +411,7 @@ public class GlassesListManager : MonoBehaviour {
             {
                 B_UICount = 1;
                 B_UICurrentInt = 1;
+                switchID_B = 0;
                 B_Label.text = "1/1";
                 B_UICount = ContrastTry.GetComponent<GlassesJsonManager>().materialNameArray.Length;
                 B_Label.text = B_UICurrentInt + "/" + B_UICount;
@@ -423,6 +425,7 @@ public class GlassesListManager : MonoBehaviour {
             {
                 A_UICount = 1;
                 A_UICurrentInt = 1;
+                switchID_A = 0;
                 A_Label.text = "1/1";
 
                 A_UICount = OriginalTry.GetComponent<GlassesJsonManager>().materialNameArray.Length;
@@ -432,6 +435,7 @@ public class GlassesListManager : MonoBehaviour {
             {
                 B_UICount = 1;
                 B_UICurrentInt = 1;
+                switchID_B = 0;
                 B_Label.text = "1/1";
                 B_UICount = ContrastTry.GetComponent<GlassesJsonManager>().materialNameArray.Length;
                 B_Label.text = B_UICurrentInt + "/" + B_UICount;
