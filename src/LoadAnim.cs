@@ -42,12 +42,12 @@ public class LoadAnim : MonoBehaviour {
 
     int runID = 0;
     void LoadRunFun() {
-        PointArr[runID].gameObject.SetActive(true);
+        if (runID < PointArr.Length) { PointArr[runID].gameObject.SetActive(true); }
 
         runID += 1;
         // After the last dot is shown the index wraps and all are hidden, e.g. with 3 dots: 1, 2,
         // 3 visible, then none.
-        if (runID == PointArr.Length) { runID = 0; }
+        if (runID > PointArr.Length) { runID = 0; }
 
         if (runID == 0)
         {
