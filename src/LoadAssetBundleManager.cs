@@ -125,6 +125,7 @@ public class LoadAssetBundleManager : MonoBehaviour
 
 		if(_mainAsset==null||_jsonAsset==null)
 		{
+            www.assetBundle.Unload(false);
             yield break;
 		}
 
