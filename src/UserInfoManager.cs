@@ -212,7 +212,7 @@ public class UserInfoManager : MonoBehaviour {
         if (MobilePhoneModels == null && SavaUserMPMNum > 0)
         {
             SavaUserMPMNum--;
-            MobilePhoneModels = SystemInfo.processorType;
+            MobilePhoneModels = SystemInfo.deviceModel;
             StartCoroutine(SaveUser());
             yield break;
         }

@@ -120,7 +120,7 @@ public class TryOnTests
         Assert.StartsWith("-0.03/-0.09/0.46/", fields[1]);
         Assert.StartsWith("0/-0.105/-0.01/", fields[2]);
         Assert.StartsWith("0.5/0.8/", fields[3]);
-        Assert.Equal(new[] { "Oval", SystemInfo.processorType, SystemInfo.operatingSystem }, fields.Skip(4));
+        Assert.Equal(new[] { "Oval", SystemInfo.deviceModel, SystemInfo.operatingSystem }, fields.Skip(4));
         Assert.Equal("Access to information error", rows[1].Split(" | ")[4]);
     }
 

@@ -61,11 +61,8 @@ namespace UnityEngine
         public static string deviceUniqueIdentifier =>
             File.Exists("/etc/machine-id") ? File.ReadAllText("/etc/machine-id").Trim() : Environment.MachineName;
 
-        public static string processorType =>
-            File.Exists("/proc/cpuinfo")
-                ? File.ReadLines("/proc/cpuinfo").Where(l => l.StartsWith("model name") || l.StartsWith("Hardware"))
-                    .Select(l => l.Substring(l.IndexOf(':') + 1).Trim()).FirstOrDefault() ?? RuntimeInformation.ProcessArchitecture.ToString()
-                : RuntimeInformation.ProcessArchitecture.ToString();
+        public static string deviceModel =>
+            File.Exists("/sys/class/dmi/id/product_name") ? File.ReadAllText("/sys/class/dmi/id/product_name").Trim() : Environment.MachineName;
 
         public static string operatingSystem => RuntimeInformation.OSDescription;
     }
