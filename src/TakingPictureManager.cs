@@ -118,8 +118,7 @@ public class TakingPictureManager : MonoBehaviour {
             File.WriteAllBytes(photoPath, imagebytes); 
         }
         else {
-            // Timestamp parts are not zero padded, so two captures in the same second share a name
-            // and the later one overwrites the earlier.
+            // Each capture gets its own zero-padded timestamp, down to the millisecond.
             photoPath = DirPath + "/ralvotec_snap" + GetLocalTime() + ".png";
             File.WriteAllBytes(photoPath, imagebytes); 
         }
@@ -156,9 +155,8 @@ public class TakingPictureManager : MonoBehaviour {
     string GetLocalTime()
     {
         string timeStr = null;
-        // Fields are joined without padding, e.g. 2015-3-4 5:06:07 gives "201534567", so different
-        // times can produce the same string.
-        timeStr = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString() + DateTime.Now.Hour.ToString() + DateTime.Now.Minute.ToString() + DateTime.Now.Second.ToString();
+        // Zero-padded fields, e.g. 2015-3-4 5:06:07.089 gives "20150304050607089".
+        timeStr = DateTime.Now.ToString("yyyyMMddHHmmssfff", System.Globalization.CultureInfo.InvariantCulture);
         return timeStr;
     }
 
