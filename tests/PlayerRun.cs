@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -11,11 +12,16 @@ static class PlayerRun
 {
     public static string FaceFile => Path.Combine(AppContext.BaseDirectory, "face.txt");
 
-    public static string Run(string input, string assets = null)
+    /// <summary>A culture stands for the device's locale during the run.</summary>
+    public static string Run(string input, string assets = null, CultureInfo culture = null)
     {
         var output = new StringWriter();
         using (Player player = Player.Start(output, assets))
+        {
+            CultureInfo.CurrentCulture = culture ?? CultureInfo.CurrentCulture;
             player.Run(new StringReader(input.Replace("FACE", FaceFile)));
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+        }
         return output.ToString();
     }
 

@@ -16,15 +16,8 @@ public class TryOnTests
     [Fact]
     public void GetModelLoadsTheFrameInItsFirstMaterial()
     {
-        var run = new StringWriter();
-        using (Player player = Player.Start(run))
-        {
-            // A device whose locale writes decimals with a comma.
-            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
-            foreach (string line in (Main + "send Manager GetModel A1+1\nwait 0.3\ndump").Split('\n')) player.Execute(line.Replace("FACE", FaceFile));
-            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
-        }
-        string output = run.ToString();
+        // A device whose locale writes decimals with a comma.
+        string output = Run(Main + "send Manager GetModel A1+1\nwait 0.3\ndump", culture: new CultureInfo("de-DE"));
         string dump = Dump(output);
 
         Assert.Equal(new[] { "DealLoadEvent(YES)", "DealLoadEvent(NO)" }, Activity(output).Where(c => c.StartsWith("DealLoadEvent")));
