@@ -12,7 +12,7 @@ public class GlassesJsonManager : MonoBehaviour {
 
     public Texture[] materialTextureArray;
 
-    public Dictionary<string, Dictionary<string, MaterialManager>> oscar = new Dictionary<string, Dictionary<string, MaterialManager>>();
+    public Dictionary<string, Dictionary<string, MaterialManager>> materialDataDictionary = new Dictionary<string, Dictionary<string, MaterialManager>>();
 
 
     void Start() {

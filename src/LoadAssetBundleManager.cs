@@ -332,8 +332,8 @@ public class LoadAssetBundleManager : MonoBehaviour
 
                 materialDictionary.Add(material[1],materialManager);
             }
-            gjm01.oscar.Add(materialName,materialDictionary);
-            gjm02.oscar.Add(materialName,materialDictionary);
+            gjm01.materialDataDictionary.Add(materialName,materialDictionary);
+            gjm02.materialDataDictionary.Add(materialName,materialDictionary);
         }
 		
         
@@ -389,7 +389,7 @@ public class LoadAssetBundleManager : MonoBehaviour
         MeshRenderer[] meshRendererArray=glassesObject.gameObject.GetComponentsInChildren<MeshRenderer>();
         Dictionary<string,MaterialManager> materialDictionary=null;
         Shader shader=null;
-        foreach(KeyValuePair<string,Dictionary<string,MaterialManager>>kvp in GJM.oscar)
+        foreach(KeyValuePair<string,Dictionary<string,MaterialManager>>kvp in GJM.materialDataDictionary)
         {
 
             if(kvp.Key==materialName)
