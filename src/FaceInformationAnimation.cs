@@ -83,10 +83,10 @@ public class FaceInformationAnimation : MonoBehaviour {
 				}
 				if(PointContainer.GetComponent<UIWidget>().alpha >= 1 || isEndPoint){
 					for(int i = 0; i < runLineArray.Length; i++){
-						UISprite taeg = runLineArray[i].gameObject.GetComponent<UISprite>();
-						if(taeg != null){
-							if(taeg.fillAmount < 1){
-								taeg.fillAmount = runEvent(taeg.fillAmount, 0.25f);
+						UISprite lineSprite = runLineArray[i].gameObject.GetComponent<UISprite>();
+						if(lineSprite != null){
+							if(lineSprite.fillAmount < 1){
+								lineSprite.fillAmount = runEvent(lineSprite.fillAmount, 0.25f);
 							}
 						}
 					}
