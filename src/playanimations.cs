@@ -35,9 +35,9 @@ public class playanimations:MonoBehaviour
     {
         caculate = true;
         _animator = GetComponent<Animator>();
-        foreach (var VARIABLE in _buttons)
+        foreach (var button in _buttons)
         {
-            UIEventListener.Get(VARIABLE.gameObject).onClick = ButtonClick;
+            UIEventListener.Get(button.gameObject).onClick = ButtonClick;
         }
         RandAnimation = new List<string>();
         RandAnimation.Add("gongfu");
@@ -104,11 +104,11 @@ public class playanimations:MonoBehaviour
             {
                 if (hitInfo.collider.gameObject.tag == "duzi" && touchcount == 0 && !isPlaymotouAni)
                 {
-                    foreach (string VARIABLE in RandAnimation)
+                    foreach (string animationName in RandAnimation)
                     {
-                        if (getAnimationStatus(VARIABLE))
+                        if (getAnimationStatus(animationName))
                         {
-                            _animator.SetBool(VARIABLE, false);
+                            _animator.SetBool(animationName, false);
                         }
                     }
                     int count = Effect.Length;
@@ -140,11 +140,11 @@ public class playanimations:MonoBehaviour
                 }
                 else if (hitInfo.collider.gameObject.tag == "head" && touchcount == 0 && !IsPlayduziAni)
                 {
-                    foreach (string VARIABLE in RandAnimation)
+                    foreach (string animationName in RandAnimation)
                     {
-                        if (getAnimationStatus(VARIABLE))
+                        if (getAnimationStatus(animationName))
                         {
-                            _animator.SetBool(VARIABLE, false);
+                            _animator.SetBool(animationName, false);
                         }
                     }
                     int count = Effect.Length;
@@ -192,11 +192,11 @@ public class playanimations:MonoBehaviour
     {
         GetComponent<AudioSource>().Stop();
         caculate = false;
-        foreach (string VARIABLE in RandAnimation)
+        foreach (string animationName in RandAnimation)
         {
-            if (getAnimationStatus(VARIABLE))
+            if (getAnimationStatus(animationName))
             {
-                _animator.SetBool(VARIABLE, false);
+                _animator.SetBool(animationName, false);
             }
 
         }
@@ -271,9 +271,9 @@ public class playanimations:MonoBehaviour
             _animator.SetBool("motou", false);
             _animator.SetBool("moduzi", false);
             ShowAllButtons();
-            foreach (var gameObject in Effect)
+            foreach (var effect in Effect)
             {
-                gameObject.SetActive(false);
+                effect.SetActive(false);
             }
         }
         DanceCount++;
@@ -297,9 +297,9 @@ public class playanimations:MonoBehaviour
             _animator.SetBool("motou", false);
             _animator.SetBool("moduzi", false);
             ShowAllButtons();
-            foreach (var gameObject in Effect)
+            foreach (var effect in Effect)
             {
-                gameObject.SetActive(false);
+                effect.SetActive(false);
             }
         }
         chongziCount++;
@@ -323,9 +323,9 @@ public class playanimations:MonoBehaviour
             _animator.SetBool("motou", false);
             _animator.SetBool("moduzi", false);
             ShowAllButtons();
-            foreach (var gameObject in Effect)
+            foreach (var effect in Effect)
             {
-                gameObject.SetActive(false);
+                effect.SetActive(false);
             }
         }
         XingZouCount++;
@@ -349,9 +349,9 @@ public class playanimations:MonoBehaviour
             _animator.SetBool("motou", false);
             _animator.SetBool("moduzi", false);
             ShowAllButtons();
-            foreach (var gameObject in Effect)
+            foreach (var effect in Effect)
             {
-                gameObject.SetActive(false);
+                effect.SetActive(false);
             }
         }
         UnHappyCount++;
@@ -378,11 +378,11 @@ public class playanimations:MonoBehaviour
                 break;
             }
         }
-        foreach (string VARIABLE in RandAnimation)
+        foreach (string animationName in RandAnimation)
         {
-            if (getAnimationStatus(VARIABLE))
+            if (getAnimationStatus(animationName))
             {
-                _animator.SetBool(VARIABLE, false);
+                _animator.SetBool(animationName, false);
                 break;
             }
         }
@@ -391,9 +391,9 @@ public class playanimations:MonoBehaviour
         _animator.SetBool("motou", false);
         _animator.SetBool("moduzi", false);
         ShowAllButtons();
-        foreach (var gameObject in Effect)
+        foreach (var effect in Effect)
         {
-            gameObject.SetActive(false);
+            effect.SetActive(false);
         }
     }
 
