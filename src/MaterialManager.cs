@@ -196,8 +196,7 @@ public class MaterialManager
 
 	public string GetEmissionColor {
 		get {
-			// The cast is a no-op because the field is already a string.
-			return (string)_EmissionColor;
+			return _EmissionColor;
 		}
 		set {
 			_EmissionColor = value;
@@ -234,8 +233,7 @@ public class MaterialManager
 
 	public double GetDetailNormalMapScale {
 		get {
-			// Field is already a double, so the cast changes nothing; same for GetUVSec below.
-			return (double)_DetailNormalMapScale;
+			return _DetailNormalMapScale;
 		}
 		set {
 			_DetailNormalMapScale = value;
@@ -248,7 +246,7 @@ public class MaterialManager
 	/// </summary>
 	public double GetUVSec {
 		get { 
-			return (double)_UVSec;
+			return _UVSec;
 		}
 		set {
 			_UVSec = value;

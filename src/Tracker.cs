@@ -506,8 +506,8 @@ StopTracker();
             }
         }
 
-        float VerticalDistance = (float)Math.Abs(points[0, 1] - points[6, 1]);
-        float HorizontalDistance = (float)Math.Abs(points[2, 0] - points[10, 0]);
+        float VerticalDistance = Math.Abs(points[0, 1] - points[6, 1]);
+        float HorizontalDistance = Math.Abs(points[2, 0] - points[10, 0]);
 
         FaceShape retVal = FaceShape.Oval;
 

@@ -18,15 +18,15 @@ public class VideoController : MonoBehaviour
     {
         if (Tracker != null)
         {
-            float texScale = (float)Tracker.TexWidth / (float)Tracker.ImageWidth;
-            float tofScale = (float)Tracker.TexHeight / (float)Tracker.ImageHeight;
+            float texScale = (float)Tracker.TexWidth / Tracker.ImageWidth;
+            float tofScale = (float)Tracker.TexHeight / Tracker.ImageHeight;
 
-            float aspect = (float)Tracker.ImageWidth / (float)Tracker.ImageHeight;
+            float aspect = (float)Tracker.ImageWidth / Tracker.ImageHeight;
 
             float scaleX = 100;
             float scaleY = scaleX / aspect;
 
-            float overfillRatioX = (float)(Tracker.TexWidth - Tracker.ImageWidth) / (float)Tracker.TexWidth;
+            float overfillRatioX = (float)(Tracker.TexWidth - Tracker.ImageWidth) / Tracker.TexWidth;
 
             scale = new Vector3(-scaleX * texScale, scaleY * tofScale, 1);
             offset = new Vector3(tofScale * scaleY * (overfillRatioX / 2), (scaleY - scale.y)/2, 100);
