@@ -73,23 +73,15 @@ public class UnityForSQL : MonoBehaviour {
     }
 
     //user表
-    IEnumerator SQL_User(string u_device_id, string u_abs_coord, string u_relat_coord, string u_td_coord, string u_face_type, string u_model, string u_system)
+    IEnumerator SQL_User(string device_id, string abs_coord, string relat_coord, string td_coord, string face_type, string model, string system)
     {
-        string device_id = u_device_id;
-        string abs_coord = u_abs_coord;
-        string relat_coord = u_relat_coord;
-        string td_coord = u_td_coord;
-        string face_type = u_face_type.Trim();
-        string model = u_model;
-        string system = u_system;
-
         WWWForm form = new WWWForm();
         form.AddField("param", "SQL_c_user");
         form.AddField("device_id", device_id);
         form.AddField("abs_coord", abs_coord);
         form.AddField("relat_coord", relat_coord);
         form.AddField("td_coord", td_coord);
-        form.AddField("face_type", face_type);
+        form.AddField("face_type", face_type.Trim());
         form.AddField("model", model);
         form.AddField("system", system);
 
@@ -116,12 +108,8 @@ public class UnityForSQL : MonoBehaviour {
     }
 
     //login表
-    IEnumerator SQL_Login(string l_device_id, string l_loc_lng, string l_loc_lat)
+    IEnumerator SQL_Login(string device_id, string loc_lng, string loc_lat)
     {
-        string device_id = l_device_id;
-        string loc_lng = l_loc_lng;
-        string loc_lat = l_loc_lat;
-
         // GET request, so every value goes through EscapeValue to keep '&' or '=' in a value from
         // splitting the query.
         string url_login = mainURL
@@ -147,11 +135,8 @@ public class UnityForSQL : MonoBehaviour {
     }
 
     //comment表
-    IEnumerator SQL_Comment(string c_device_id, string c_comment)
+    IEnumerator SQL_Comment(string device_id, string comment)
     {
-        string device_id = c_device_id;
-        string comment = c_comment;
-
         WWWForm wwwForm = new WWWForm();
 
         wwwForm.AddField("param", "SQL_c_comment");
@@ -177,11 +162,7 @@ public class UnityForSQL : MonoBehaviour {
     }
 
     //purchase表
-    IEnumerator SQL_Purchase(string p_device_id, string p_link) {
-
-
-        string device_id = p_device_id;
-        string link = p_link;
+    IEnumerator SQL_Purchase(string device_id, string link) {
 
         WWWForm form = new WWWForm();
 
@@ -217,11 +198,8 @@ public class UnityForSQL : MonoBehaviour {
     }
 
     //user表
-    IEnumerator SQL_R_Users(string r_field = "0", string r_value = "0")
+    IEnumerator SQL_R_Users(string field = "0", string value = "0")
     {
-        string field = r_field;
-        string value = r_value;
-
         string url_users = mainURL
     +"?param=SQL_r_users"
     +"&field=" + EscapeValue(field)
