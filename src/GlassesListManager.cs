@@ -502,11 +502,8 @@ public class GlassesListManager : MonoBehaviour {
 
         //加载
 
-
-        string O_glassesName = glassesName;
-
         // Loading is asynchronous; OriginalTry stays null until the coroutine sets it.
-        StartCoroutine(LoadAssetBundle.GetResourcesFun(O_glassesName, O_Version, true, false, false));
+        StartCoroutine(LoadAssetBundle.GetResourcesFun(glassesName, O_Version, true, false, false));
 
 	}
 
@@ -560,10 +557,6 @@ public class GlassesListManager : MonoBehaviour {
         A_Label.text = "1/1";
         B_Label.text = "1/1";
 
-        string O_glasses_L = O_glasses;
-
-        string C_glasses_R = C_glasses;
-
         //原
         for (int i = 0; i < OriginalGlassesList.Count; i++)
         {
@@ -574,7 +567,7 @@ public class GlassesListManager : MonoBehaviour {
         if (OriginalGlassesList.Count == 0)
         {
 
-            StartCoroutine(LoadAssetBundle.GetResourcesFun(O_glasses_L, O_Version, true, false, true));
+            StartCoroutine(LoadAssetBundle.GetResourcesFun(O_glasses, O_Version, true, false, true));
 
         }
         else {
@@ -582,7 +575,7 @@ public class GlassesListManager : MonoBehaviour {
             for (int i = 0; i < OriginalGlassesList.Count; i++)
             {
 
-                if (OriginalGlassesList[i].name == (O_glasses_L + "(Clone)"))
+                if (OriginalGlassesList[i].name == (O_glasses + "(Clone)"))
                 {
                     OriginalGlassesList[i].gameObject.SetActive(true);
                     OriginalTry = OriginalGlassesList[i].gameObject;
@@ -596,7 +589,7 @@ public class GlassesListManager : MonoBehaviour {
                 {
 
 
-                    StartCoroutine(LoadAssetBundle.GetResourcesFun(O_glasses_L, O_Version, true, false, true));
+                    StartCoroutine(LoadAssetBundle.GetResourcesFun(O_glasses, O_Version, true, false, true));
 
                 }
             }
@@ -613,7 +606,7 @@ public class GlassesListManager : MonoBehaviour {
         if (ContrastGlassesList.Count == 0)
         {
 
-            StartCoroutine(LoadAssetBundle.GetResourcesFun(C_glasses_R, C_Version, false, true, true));
+            StartCoroutine(LoadAssetBundle.GetResourcesFun(C_glasses, C_Version, false, true, true));
 
         }
         else
@@ -622,7 +615,7 @@ public class GlassesListManager : MonoBehaviour {
             for (int i = 0; i < ContrastGlassesList.Count; i++)
             {
 
-                if (ContrastGlassesList[i].name == (C_glasses_R + "(Clone)"))
+                if (ContrastGlassesList[i].name == (C_glasses + "(Clone)"))
                 {
                     ContrastGlassesList[i].gameObject.SetActive(true);
                     ContrastTry = ContrastGlassesList[i].gameObject;
@@ -635,7 +628,7 @@ public class GlassesListManager : MonoBehaviour {
                 else if (i == OriginalGlassesList.Count - 1)
                 {
 
-                    StartCoroutine(LoadAssetBundle.GetResourcesFun(C_glasses_R, C_Version, false, true, true));
+                    StartCoroutine(LoadAssetBundle.GetResourcesFun(C_glasses, C_Version, false, true, true));
 
                 }
             }

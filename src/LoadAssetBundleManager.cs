@@ -405,8 +405,7 @@ public class LoadAssetBundleManager : MonoBehaviour
 
                     for(int i=0;i<ShaderArray.Length;i++)
                     {
-                        string ShaderName=string.Empty;
-                        ShaderName=materialItemValue.GetShader;
+                        string ShaderName=materialItemValue.GetShader;
                         if(ShaderName==ShaderArray[2].name)
                         {
                             ShaderName=ShaderArray[0].name;

@@ -154,10 +154,8 @@ public class TakingPictureManager : MonoBehaviour {
     /// <returns>The local time.</returns>
     string GetLocalTime()
     {
-        string timeStr = null;
         // Zero-padded fields, e.g. 2015-3-4 5:06:07.089 gives "20150304050607089".
-        timeStr = DateTime.Now.ToString("yyyyMMddHHmmssfff", System.Globalization.CultureInfo.InvariantCulture);
-        return timeStr;
+        return DateTime.Now.ToString("yyyyMMddHHmmssfff", System.Globalization.CultureInfo.InvariantCulture);
     }
 
 

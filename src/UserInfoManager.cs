@@ -283,9 +283,7 @@ public class UserInfoManager : MonoBehaviour {
 	/// <returns>The local time.</returns>
 	string GetLocalTime()
 	{
-		string timeStr = null;
-		timeStr = DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString() + DateTime.Now.Hour.ToString() + DateTime.Now.Minute.ToString() + DateTime.Now.Second.ToString();
-		return timeStr;
+		return DateTime.Now.Year.ToString() + DateTime.Now.Month.ToString() + DateTime.Now.Day.ToString() + DateTime.Now.Hour.ToString() + DateTime.Now.Minute.ToString() + DateTime.Now.Second.ToString();
 	} 
     
 }
