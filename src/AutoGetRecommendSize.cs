@@ -26,14 +26,14 @@ public class AutoGetRecommendSize : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        // TrackerStatus 1 triggers a single measurement; losing it clears the flag so the next
+        // A TRACKING status triggers a single measurement; losing it clears the flag so the next
         // reacquire measures again.
-        if (!isTrackStatusForOK && DalravexTracker.TrackerStatus == 1)
+        if (!isTrackStatusForOK && DalravexTracker.TrackerStatus == Tracker.TrackerStatuses.TRACKING)
         {
 
             getglasses();
         }
-        else if (DalravexTracker.TrackerStatus != 1) isTrackStatusForOK = false;
+        else if (DalravexTracker.TrackerStatus != Tracker.TrackerStatuses.TRACKING) isTrackStatusForOK = false;
     
     }
 

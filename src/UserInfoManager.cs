@@ -139,9 +139,9 @@ public class UserInfoManager : MonoBehaviour {
 	/// </summary>
     void DalravexFaceShapeDetect()
     {
-        // A status of 1 stops further detection on the first frame it is seen, so face data and
+        // A TRACKING status stops further detection on the first frame it is seen, so face data and
         // the head image are taken once until StartDetectionFace is called.
-        if (DalravexTracker.TrackerStatus == 1)
+        if (DalravexTracker.TrackerStatus == Tracker.TrackerStatuses.TRACKING)
         {
             isDetectionFace = false;
             AbsCoordToAndroid = DalravexTracker.GetFeaturePoints3D();
