@@ -305,7 +305,7 @@ StopTracker();
             texture = new Texture2D(TexWidth, TexHeight, TextureFormat.RGB24, false);
         }
 
-        if (texture != null && TrackerStatus != 0 && texture != null)
+        if (texture != null && TrackerStatus != 0)
         {
             try
             {
