@@ -5,7 +5,7 @@ using Xunit;
 
 public class FaceShapeTests
 {
-    // Job 16: each branch of Tracker.GetFaceShape's rules. Points are 12 x,y,z triples; p6 is the origin,
+    // Each branch of Tracker.GetFaceShape's rules. Points are 12 x,y,z triples; p6 is the origin,
     // p0 sits the vertical distance above it and p10 the horizontal distance beside p2.
     [Theory]
     [InlineData(3f, 1f, 0f, 0f, 0f, 0f, 0f, FaceShape.Square)]            // long face: 2V/3 > H
