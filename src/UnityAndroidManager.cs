@@ -132,16 +132,16 @@ public class UnityAndroidManager : MonoBehaviour {
 	/// </summary>
 	private void GetModel(string glassesName){
 
-        string[] theDigitalArray = glassesName.Split('+');
+        string[] nameParts = glassesName.Split('+');
 
-        if (theDigitalArray.Length != 2)
+        if (nameParts.Length != 2)
         {
 
             return;
         }
-        string thisGlassesName = theDigitalArray[0];
+        string thisGlassesName = nameParts[0];
 
-        int glassesVersion = int.Parse(theDigitalArray[1].Trim());
+        int glassesVersion = int.Parse(nameParts[1].Trim());
 
         GlassesListManager._instance.TryGlassesFun(thisGlassesName, glassesVersion);
 	}
@@ -159,20 +159,20 @@ public class UnityAndroidManager : MonoBehaviour {
 	//对比试戴
 	private void GoContrastTry(string getString){
 
-        string[] theDigitalArray = getString.Split('+');
+        string[] nameParts = getString.Split('+');
 
-        if (theDigitalArray.Length != 4)
+        if (nameParts.Length != 4)
         {
 
             return;
         }
-        string O_glassesName = theDigitalArray[0];
+        string O_glassesName = nameParts[0];
 
-        int O_glassesVersion = int.Parse(theDigitalArray[1].Trim());
+        int O_glassesVersion = int.Parse(nameParts[1].Trim());
 
-        string C_glassesName = theDigitalArray[2];
+        string C_glassesName = nameParts[2];
 
-        int C_glassesVersion = int.Parse(theDigitalArray[3].Trim());
+        int C_glassesVersion = int.Parse(nameParts[3].Trim());
 
         GlassesListManager._instance.ContrastTryFun(O_glassesName, O_glassesVersion, C_glassesName, C_glassesVersion);
 	}
@@ -267,8 +267,8 @@ public class UnityAndroidManager : MonoBehaviour {
 
         // Drops everything from the first '(' on, e.g. "A1(Clone)" with version 3 becomes "A1+3",
         // the same format GetModel parses.
-        string[] getDigitalArray = getGlassesName.Split('(');
-        string glassesName = getDigitalArray[0] + "+" + theVersion;
+        string[] nameParts = getGlassesName.Split('(');
+        string glassesName = nameParts[0] + "+" + theVersion;
 
         jo.Call("GCGoTryPage", glassesName, getMaterialName);
     
