@@ -258,11 +258,8 @@ StopTracker();
         if (!trackingStarted) return;
         if (camTex.didUpdateThisFrame)
 		{
-			if (trackingStarted)
-			{
-				camTex.GetPixels32(camData);
-				_writeFrame(camData);
-			}
+			camTex.GetPixels32(camData);
+			_writeFrame(camData);
 		}
 				
         _get3DData(out Translation.x, out Translation.y, out Translation.z, out Rotation.x, out Rotation.y, out Rotation.z, out TrackerStatus);
